@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A separate type from HighScore, since C# names are case-sensitive.
+/// </summary>
+public class highScore {
+
+	public int score { get; set; }
+}
