@@ -10,6 +10,7 @@ public class Barrier : MonoBehaviour
     void Start()
     {
         _gameManager = FindObjectOfType<GameManager>();
+        rigidbody2D.velocity = velocity;
     }
 
     // Update is called once per frame

@@ -10,6 +10,7 @@ public class Cloud : MonoBehaviour {
 	// Use this for initialization
 	void Start () {	
         _gameManager = FindObjectOfType<GameManager>();
+        rigidbody2D.velocity = velocity;
 	}
 	
 	// Update is called once per frame

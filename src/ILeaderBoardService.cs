@@ -24,3 +24,14 @@ public class ScoreBoard {
     public IList<HighScore> HighScores { get; set; }
     public IList<HighScore> Podium { get; set; }
 }
+
+/// <summary>
+/// One row of the service's reply: position, Facebook id, names and score.
+/// </summary>
+public class HighScore {
+    public int Pos { get; set; }
+    public string FbId { get; set; }
+    public string FirstName { get; set; }
+    public string LastName { get; set; }
+    public int Score { get; set; }
+}

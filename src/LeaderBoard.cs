@@ -18,8 +18,8 @@ public sealed class LeaderBoard : MonoBehaviour
     private GameManager _gameManager;
     private GameObject _podium;
     private LeaderBoardGroup _group;
-    private IList<LeaderBoardItem> _leaderBoard = new List<LeaderBoardItem>();
-    private IList<LeaderBoardItem> _podiumList = new List<LeaderBoardItem>();
+    private List<LeaderBoardItem> _leaderBoard = new List<LeaderBoardItem>();
+    private List<LeaderBoardItem> _podiumList = new List<LeaderBoardItem>();
     private string _message = string.Empty;
     private CacheService _cacheService;
     private Rect _listBounds;

@@ -1,0 +1,25 @@
+// Replacement for the Facebook SDK's MiniJSON parser (Facebook.MiniJSON.Json), handing on to
+// Newtonsoft.Json: an object comes back as Dictionary<string, object>, an array as List<object>.
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace Facebook.MiniJSON
+{
+    public static class Json
+    {
+        public static object Deserialize(string json)
+        {
+            return Convert(JToken.Parse(json));
+        }
+
+        private static object Convert(JToken token)
+        {
+            var obj = token as JObject;
+            if (obj != null) return obj.Properties().ToDictionary(p => p.Name, p => Convert(p.Value));
+            var array = token as JArray;
+            if (array != null) return array.Select(Convert).ToList();
+            return ((JValue)token).Value;
+        }
+    }
+}
