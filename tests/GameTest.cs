@@ -81,9 +81,11 @@ public abstract class GameTest : IDisposable
         Engine.Frames((int)Math.Round(seconds / Time.deltaTime));
     }
 
-    protected static string ScreenText
+    /// <summary>Runs one frame and tells what it drew, as the start's screen command does.</summary>
+    protected static string Screen()
     {
-        get { return Engine.ScreenText(); }
+        Engine.Frames(1);
+        return Engine.ScreenText();
     }
 
     protected static GameManager Game
