@@ -76,6 +76,13 @@ public abstract class GameTest : IDisposable
         Engine.Frames(1);
     }
 
+    /// <summary>Sends what Unity's physics or renderer would, then runs the frame that delivers it.</summary>
+    protected static void Send(string objectName, string message)
+    {
+        Assert.True(Engine.Send(objectName, message), objectName);
+        Engine.Frames(1);
+    }
+
     protected static void Wait(float seconds)
     {
         Engine.Frames((int)Math.Round(seconds / Time.deltaTime));

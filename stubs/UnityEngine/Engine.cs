@@ -24,6 +24,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> doomed = new List<GameObject>();
         private static readonly List<Routine> routines = new List<Routine>();
         private static readonly List<Func<bool>> steps = new List<Func<bool>>();
+        private static readonly List<Action> messages = new List<Action>();
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         internal static string pendingScene;
@@ -88,13 +89,19 @@ namespace UnityEngine
             Input.touches = new[] { new Touch { position = new Vector2(x, Screen.height - y), deltaPosition = new Vector2(0, dy), phase = TouchPhase.Moved } };
         }
 
-        /// <summary>Calls the message on each behaviour of the named object; false when there is none.</summary>
+        /// <summary>
+        /// Calls the message on each behaviour of the named object in the next frame's physics step,
+        /// after Start, as Unity's physics and renderer would; false when there is no such object.
+        /// </summary>
         public static bool Send(string objectName, string message)
         {
             var target = GameObject.Find(objectName);
             if (target == null) return false;
-            foreach (var behaviour in target.components.OfType<MonoBehaviour>().ToList())
-                Call(behaviour, message);
+            messages.Add(() =>
+            {
+                foreach (var behaviour in target.components.OfType<MonoBehaviour>().ToList())
+                    if (!target.destroyed) Call(behaviour, message);
+            });
             return true;
         }
 
@@ -120,6 +127,7 @@ namespace UnityEngine
             doomed.Clear();
             routines.Clear();
             steps.Clear();
+            messages.Clear();
             scenes.Clear();
             pendingScene = null;
             quit = false;
@@ -168,6 +176,9 @@ namespace UnityEngine
             {
                 if (!body.isKinematic) body.transform.position += body.velocity * Time.deltaTime;
             }
+            foreach (var send in messages.ToList())
+                send();
+            messages.Clear();
             Each("Update");
             foreach (var routine in routines.ToList())
             {
