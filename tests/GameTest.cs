@@ -42,6 +42,7 @@ public abstract class GameTest : IDisposable
     {
         Console.SetOut(_console);
         _server.Stop();
+        Directory.Delete(DataPath, true);
     }
 
     /// <summary>The Facebook user that can sign in; null for nobody.</summary>

@@ -15,13 +15,10 @@ namespace BestHTTP
 
     public sealed class HTTPResponse
     {
-        internal HTTPResponse(int statusCode, string dataAsText)
+        internal HTTPResponse(string dataAsText)
         {
-            StatusCode = statusCode;
             DataAsText = dataAsText;
         }
-
-        public int StatusCode { get; private set; }
 
         public string DataAsText { get; private set; }
     }
@@ -67,7 +64,7 @@ namespace BestHTTP
                     message.Headers.TryAddWithoutValidation(header.Key, header.Value);
                 if (_fields.Count > 0) message.Content = new FormUrlEncodedContent(_fields);
                 using (var reply = Engine.http.Send(message))
-                    response = new HTTPResponse((int)reply.StatusCode, reply.Content.ReadAsStringAsync().Result);
+                    response = new HTTPResponse(reply.Content.ReadAsStringAsync().Result);
             }
             catch (Exception e)
             {

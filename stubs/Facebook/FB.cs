@@ -22,15 +22,12 @@ namespace Facebook
 
 public sealed class FBResult
 {
-    public FBResult(string text, string error = null)
+    public FBResult(string text)
     {
         Text = text;
-        Error = error;
     }
 
     public string Text { get; private set; }
-
-    public string Error { get; private set; }
 }
 
 public static class FB
@@ -66,12 +63,12 @@ public static class FB
         AccessToken = string.Empty;
     }
 
-    /// <summary>Answers "me" with the signed-in user's id, first_name and last_name.</summary>
+    /// <summary>Answers "me" with the signed-in user's id, first_name and last_name; anything else with no text.</summary>
     public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
     {
         if (!IsLoggedIn || !query.StartsWith("me"))
         {
-            callback(new FBResult(string.Empty, IsLoggedIn ? "Unsupported query: " + query : "Not signed in"));
+            callback(new FBResult(string.Empty));
             return;
         }
         callback(new FBResult(JsonConvert.SerializeObject(new Dictionary<string, string>

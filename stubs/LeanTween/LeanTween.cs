@@ -16,7 +16,6 @@ public class LTRect
     public float x
     {
         get { return rect.x; }
-        set { rect.x = value; }
     }
 }
 

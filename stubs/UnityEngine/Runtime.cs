@@ -41,11 +41,7 @@ namespace UnityEngine
 
     public enum TouchPhase
     {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Moved
     }
 
     public struct Touch
@@ -217,15 +213,13 @@ namespace UnityEngine
             {
                 bytes = Engine.http.GetByteArrayAsync(Engine.Redirect(new Uri(url))).Result;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                error = e.GetBaseException().Message;
                 bytes = new byte[0];
             }
         }
 
         public byte[] bytes { get; private set; }
-        public string error { get; private set; }
 
         public Texture2D texture
         {
