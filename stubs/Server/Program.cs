@@ -59,22 +59,19 @@ public sealed class StandInServer
         var response = context.Response;
         var path = request.Url.AbsolutePath;
         byte[] body;
-        lock (_rows)
+        if (path == "/tables/Scoreboard" && request.HttpMethod == "POST")
+            body = JsonSerializer.SerializeToUtf8Bytes(new { score = Save(HttpUtility.ParseQueryString(new StreamReader(request.InputStream).ReadToEnd())) });
+        else if (path == "/tables/Scoreboard")
+            body = JsonSerializer.SerializeToUtf8Bytes(Board(request.QueryString));
+        else if (path.EndsWith("/picture"))
         {
-            if (path == "/tables/Scoreboard" && request.HttpMethod == "POST")
-                body = JsonSerializer.SerializeToUtf8Bytes(new { score = Save(HttpUtility.ParseQueryString(new StreamReader(request.InputStream).ReadToEnd())) });
-            else if (path == "/tables/Scoreboard")
-                body = JsonSerializer.SerializeToUtf8Bytes(Board(request.QueryString));
-            else if (path.EndsWith("/picture"))
-            {
-                body = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "picture.jpg"));
-                response.ContentType = "image/jpeg";
-            }
-            else
-            {
-                response.StatusCode = 404;
-                body = new byte[0];
-            }
+            body = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "picture.jpg"));
+            response.ContentType = "image/jpeg";
+        }
+        else
+        {
+            response.StatusCode = 404;
+            body = new byte[0];
         }
         response.OutputStream.Write(body, 0, body.Length);
         response.Close();

@@ -48,12 +48,7 @@ namespace UnityEngine
         /// <summary>Takes an object and its children out of every scene: no frame reaches them, no Find finds them.</summary>
         public static GameObject Prefab(GameObject root)
         {
-            ForTree(root, o =>
-            {
-                objects.Remove(o);
-                behaviours.RemoveAll(b => b.gameObject == o);
-                o.inScene = false;
-            });
+            Unlist(root, o => o.inScene = false);
             return root;
         }
 
@@ -270,12 +265,7 @@ namespace UnityEngine
         internal static void Remove(GameObject root)
         {
             if (root.transform.parent != null) root.transform.parent.children.Remove(root.transform);
-            ForTree(root, o =>
-            {
-                objects.Remove(o);
-                behaviours.RemoveAll(b => b.gameObject == o);
-                o.destroyed = true;
-            });
+            Unlist(root, o => o.destroyed = true);
         }
 
         internal static GameObject Clone(GameObject original, Transform parent)
@@ -291,11 +281,14 @@ namespace UnityEngine
             return copy;
         }
 
-        private static void ForTree(GameObject root, Action<GameObject> action)
+        /// <summary>Takes an object and its children out of the scene's lists, marking each.</summary>
+        private static void Unlist(GameObject root, Action<GameObject> mark)
         {
-            action(root);
-            foreach (var child in root.transform.children.ToList())
-                ForTree(child.gameObject, action);
+            objects.Remove(root);
+            behaviours.RemoveAll(b => b.gameObject == root);
+            mark(root);
+            foreach (var child in root.transform.children)
+                Unlist(child.gameObject, mark);
         }
     }
 }

@@ -12,8 +12,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Engine.behaviours.OfType<T>().FirstOrDefault()
-                ?? Engine.objects.SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+            return Engine.objects.SelectMany(o => o.components).OfType<T>().FirstOrDefault();
         }
 
         public static void Destroy(Object obj)
