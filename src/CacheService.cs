@@ -26,8 +26,8 @@ public class CacheService : MonoBehaviour {
 		var path = Path.Combine(_cacheFolderPath, _fbId + ".jpg");
         Texture2D texture;
         if (File.Exists(path)) {                        
-			// A cached file that passes this check is decoded without any network request.
-			if (File.GetCreationTime(path) < DateTime.UtcNow.AddDays(5)) {
+			// A cached file written in the last 5 days is decoded without any network request.
+			if (File.GetLastWriteTimeUtc(path) > DateTime.UtcNow.AddDays(-5)) {
 				texture = new Texture2D(100, 100, TextureFormat.RGB24, false);
 				texture.LoadImage(ReadImage(path));
 				callback(texture);
@@ -39,8 +39,8 @@ public class CacheService : MonoBehaviour {
         yield return url;
         // An empty download never calls the callback and caches nothing.
         if(url.bytes.Length > 0) {
-            SaveImage(url.texture.EncodeToJPG(), path);
             texture = url.texture;
+            SaveImage(texture.EncodeToJPG(), path);
             callback(texture);
         }
 	}
@@ -57,7 +57,7 @@ public class CacheService : MonoBehaviour {
 
     private void SaveImage(byte[] data, string path)
     {        
-		using(var stream = File.Open(path, FileMode.OpenOrCreate))
+		using(var stream = File.Open(path, FileMode.Create))
         {
 			using(var writer = new BinaryWriter(stream))
             {

@@ -82,7 +82,7 @@ public class LeaderBoardTests : GameTest
     }
 
     [Fact]
-    public void J12_PodiumPhotosComeOnceFromTheServerThenFromTheCacheWithShortNames()
+    public void J12_PodiumPhotosComeFromTheServerThenFromTheCacheForFiveDaysWithShortNames()
     {
         PostScore("1", "Christopher", "Robin", 30);
         OpenBoard();
@@ -91,7 +91,13 @@ public class LeaderBoardTests : GameTest
         Assert.Contains("object 1 at (0, 0) lean 0 shown with texture", screen);
         Assert.Contains("text \"Christ.. R.\\n30\"", screen);
         Assert.Contains("object 3 at (0, 0) lean 0 hidden", screen);
-        Assert.True(File.Exists(Photo("1")));
+        var served = File.ReadAllBytes(Photo("1"));
+
+        File.WriteAllBytes(Photo("1"), new byte[2000]);
+        File.SetLastWriteTimeUtc(Photo("1"), DateTime.UtcNow.AddDays(-6));
+        OpenBoard();
+        Engine.Frames(2);
+        Assert.Equal(served, File.ReadAllBytes(Photo("1")));
 
         Environment.SetEnvironmentVariable("STAND_IN_SERVER", "http://127.0.0.1:1");
         OpenBoard();
