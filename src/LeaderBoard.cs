@@ -92,10 +92,8 @@ public sealed class LeaderBoard : MonoBehaviour
             //Only handles one finger scroll
             var touch = Input.touches[0];
 
-            if (!IsTouchInsideList(touch.position)) return;
-
-            // Moving a finger upward increases the scroll offset.
-            if (touch.phase == TouchPhase.Moved) scrollPosition.y += touch.deltaPosition.y;
+            // Moving a finger upward inside the list increases the scroll offset.
+            if (IsTouchInsideList(touch.position) && touch.phase == TouchPhase.Moved) scrollPosition.y += touch.deltaPosition.y;
         }
 
         if (_gameManager.adBanner != null && _gameManager.adBanner.Visible)
@@ -110,7 +108,7 @@ public sealed class LeaderBoard : MonoBehaviour
         //Translate touch position to Screen coordinates
         var touchAbsolutePos = new Vector2(touchPos.x, Common.virtualHeight - touchPos.y);
 
-        var listRect = new Rect(_listBounds.x, _listBounds.y, Common.virtualWidth, _listBounds.y + _listBounds.height);
+        var listRect = new Rect(_listBounds.x, _listBounds.y, _listBounds.width, _listBounds.height);
 
         return listRect.Contains(touchAbsolutePos);
     }

@@ -44,7 +44,7 @@ public class PlayerCollider : MonoBehaviour
         // Disables the collider so the crash cannot collide again.
         collider2D.enabled = false;
 
-        transform.parent.rotation = new Quaternion(0, 0, 0, 0);
+        transform.parent.rotation = Quaternion.identity;
 
         rigidbody2D.AddForce(new Vector2(0, 300));
 
