@@ -35,11 +35,11 @@ public class CacheService : MonoBehaviour {
 			}
 		}
 
-        var url = new WWW(string.Format("http://graph.facebook.com/{0}/picture?width=100&height=100", _fbId));
-        yield return url;
+        var www = new WWW(string.Format("http://graph.facebook.com/{0}/picture?width=100&height=100", _fbId));
+        yield return www;
         // An empty download never calls the callback and caches nothing.
-        if(url.bytes.Length > 0) {
-            texture = url.texture;
+        if(www.bytes.Length > 0) {
+            texture = www.texture;
             SaveImage(texture.EncodeToJPG(), path);
             callback(texture);
         }

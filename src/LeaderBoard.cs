@@ -63,14 +63,14 @@ public sealed class LeaderBoard : MonoBehaviour
                 LoadGlobal();
         }
 
-        // The list starts at W/4 − 150 and spans W/2 + 300. With W = 1280 that is x = 170 and
-        // width = 940.
-        var defaultWidth = (Common.virtualWidth / 4f);
+        // The list starts at W/4 − 150 and spans W/2 + 300. With W = 720 that is x = 30 and
+        // width = 660.
+        var quarterWidth = (Common.virtualWidth / 4f);
 
-        _listBounds.x = defaultWidth - 150f;
+        _listBounds.x = quarterWidth - 150f;
 
         //Create a scrollable list containing data at the middle quarter of the screen
-        _listBounds.width = (defaultWidth * 3f + 150f) - _listBounds.x;
+        _listBounds.width = (quarterWidth * 3f + 150f) - _listBounds.x;
         // The list spans from H/2 + 75 down to H − 125.
         _listBounds.y = Common.virtualHeight / 2f + 75f;
         _listBounds.height = Common.virtualHeight / 2f - 200f;
@@ -108,9 +108,7 @@ public sealed class LeaderBoard : MonoBehaviour
         //Translate touch position to Screen coordinates
         var touchAbsolutePos = new Vector2(touchPos.x, Common.virtualHeight - touchPos.y);
 
-        var listRect = new Rect(_listBounds.x, _listBounds.y, _listBounds.width, _listBounds.height);
-
-        return listRect.Contains(touchAbsolutePos);
+        return _listBounds.Contains(touchAbsolutePos);
     }
 
     void OnGUI()
@@ -258,9 +256,9 @@ public sealed class LeaderBoard : MonoBehaviour
 
         //Draw list and create a scrollable list view with a list that is 20px thinner than the scrollable area to make room for the scrollbar
         scrollPosition = GUI.BeginScrollView(
-            new Rect(_listBounds.x, _listBounds.y, _listBounds.width, _listBounds.height),
+            _listBounds,
             scrollPosition,
-            new Rect(0f, 0f, (_listBounds.width - 20f), _leaderBoard.Count * rowHeight));
+            new Rect(0f, 0f, scrollingAreaWidth, _leaderBoard.Count * rowHeight));
 
         //Variable to help adjust for scrollbar when manually drawing the list
         var count = 0;
