@@ -29,7 +29,7 @@ public class InGameTests : GameTest
     }
 
     [Fact]
-    public void J5_TiltOrArrowKeysMoveAndLeanThePlayerUntilGameOver()
+    public void TiltOrArrowKeysMoveAndLeanThePlayerUntilGameOver()
     {
         Play();
         Engine.Axis(1);
@@ -74,7 +74,7 @@ public class InGameTests : GameTest
     }
 
     [Fact]
-    public void J6_BarriersAndCloudsRiseScoreCountsAndTheyStopAtGameOver()
+    public void BarriersAndCloudsRiseScoreCountsAndTheyStopAtGameOver()
     {
         Play();
         Wait(3.05f);
@@ -97,7 +97,7 @@ public class InGameTests : GameTest
     }
 
     [Fact]
-    public void J7_InstructionsShowForDelayOnTheFirstPlayOnly()
+    public void InstructionsShowForDelayOnTheFirstPlayOnly()
     {
         Play();
         Wait(2.5f);
@@ -113,7 +113,7 @@ public class InGameTests : GameTest
     }
 
     [Fact]
-    public void J8_CrashKicksShowsTheDialogAndKeepsAndSyncsANewBest()
+    public void CrashKicksShowsTheDialogAndKeepsAndSyncsANewBest()
     {
         SetUser("42", "Ann", "Lee");
         Play();

@@ -18,7 +18,7 @@ public class LeaderBoardTests : GameTest
     }
 
     [Fact]
-    public void J9_GlobalBoardShowsRowsAndPodiumThenTheCacheAtOnceAndKeepsItWhenUnreachable()
+    public void GlobalBoardShowsRowsAndPodiumThenTheCacheAtOnceAndKeepsItWhenUnreachable()
     {
         PostScore("1", "Ann", "Lee", 30);
         PostScore("2", "Bob", "", 20);
@@ -46,7 +46,7 @@ public class LeaderBoardTests : GameTest
     }
 
     [Fact]
-    public void J10_FacebookButtonSignsInAndLoadsFriendsScores()
+    public void FacebookButtonSignsInAndLoadsFriendsScores()
     {
         PostScore("1", "Ann", "Lee", 30);
         OpenBoard();
@@ -66,7 +66,7 @@ public class LeaderBoardTests : GameTest
     }
 
     [Fact]
-    public void J11_ReloadClearsThePhotoCacheAndLoadsTheBoardAgain()
+    public void ReloadClearsThePhotoCacheAndLoadsTheBoardAgain()
     {
         PostScore("1", "Ann", "Lee", 30);
         OpenBoard();
@@ -82,7 +82,7 @@ public class LeaderBoardTests : GameTest
     }
 
     [Fact]
-    public void J12_PodiumPhotosComeFromTheServerThenFromTheCacheForFiveDaysWithShortNames()
+    public void PodiumPhotosComeFromTheServerThenFromTheCacheForFiveDaysWithShortNames()
     {
         PostScore("1", "Christopher", "Robin", 30);
         OpenBoard();
@@ -105,7 +105,7 @@ public class LeaderBoardTests : GameTest
     }
 
     [Fact]
-    public void J14_DragInsideTheListScrollsItAndBackReturnsToTheMenu()
+    public void DragInsideTheListScrollsItAndBackReturnsToTheMenu()
     {
         for (var i = 1; i <= 12; i++)
             PostScore(i.ToString(), "P" + i, "", i);

@@ -5,7 +5,7 @@ using Xunit;
 public class MenuTests : GameTest
 {
     [Fact]
-    public void J1_StartKeepsTheGameManagerOpensTheMenuAndSyncsARememberedUser()
+    public void StartKeepsTheGameManagerOpensTheMenuAndSyncsARememberedUser()
     {
         PostScore("42", "Ann", "Lee", 37);
         SetUser("42", "Ann", "Lee");
@@ -21,7 +21,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J2_MenuShowsTheHighScoreAndOpensPlayLeaderboardOrQuits()
+    public void MenuShowsTheHighScoreAndOpensPlayLeaderboardOrQuits()
     {
         StartGame();
         Game.HighScore = 12;
@@ -42,7 +42,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J3_SettingsMuteKeptAcrossRestartsAndFacebookSignInAndOut()
+    public void SettingsMuteKeptAcrossRestartsAndFacebookSignInAndOut()
     {
         PostScore("42", "Ann", "Lee", 80);
         StartGame();
@@ -77,7 +77,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J4_ShareTogglesAndPostsTheScoreSigningInFirst()
+    public void ShareTogglesAndPostsTheScoreSigningInFirst()
     {
         StartGame();
         Game.HighScore = 5;
@@ -117,7 +117,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J13_BannerThatFailsMovesOnToTheNextConfiguration()
+    public void BannerThatFailsMovesOnToTheNextConfiguration()
     {
         AdManager.NoFill = true;
         StartGame();
